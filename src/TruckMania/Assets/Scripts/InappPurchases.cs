@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InappPurchases : MonoBehaviour
+{
+    public GameObject[] inapp;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TruckManager : MonoBehaviour
+{
+    public void IsTrailerConnectedCalled()
+    {
+        MissionCompleted.IsMissionAchieved = true;
+    }
+}
