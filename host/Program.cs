@@ -105,16 +105,16 @@ public static class Program
     // Runs one command; false when it is unknown.
     public static bool Run(string line)
     {
-        var word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Append("").ToArray();
+        var word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Concat(new[] { "", "" }).ToArray();
         bool number = int.TryParse(word[1], out int n);
         var tap = Script.GetType().GetMethod(word[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
         int taken = tap?.GetParameters().Length ?? -1;
-        if (taken == 0 && word.Length == 2 || taken == 1 && number)
+        if (taken == 0 && word[1] == "" || taken == 1 && number)
         {
             tap.Invoke(Script, taken == 0 ? null : new object[] { n });
             Frame();
         }
-        else if (line == "escape")
+        else if (word[0] == "escape")
         {
             Input.Down.Add(KeyCode.Escape);
             Frame();
