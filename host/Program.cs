@@ -33,7 +33,10 @@ public static class Program
         Script = scene == 1 ? Menu() : Gameplay();
         var built = GameObject.Live.ToList();
         built.ForEach(o => o.SendMessage("OnEnable"));
-        built.ForEach(o => o.SendMessage("Start"));
+        foreach (var started in built.Where(o => o.activeInHierarchy))
+        {
+            started.SendMessage("Start");
+        }
     }
 
     public static MainMenuManager Menu()
@@ -93,7 +96,7 @@ public static class Program
     public static void Frame()
     {
         Time.time += FrameTime;
-        GameObject.Live.Where(o => o.activeSelf).ToList().ForEach(o => o.SendMessage("Update"));
+        GameObject.Live.Where(o => o.activeInHierarchy).ToList().ForEach(o => o.SendMessage("Update"));
         MonoBehaviour.RunDue();
         if (SceneManager.Loading > 0)
         {

@@ -142,6 +142,10 @@ public class JobTests : HostTest
         Assert.True(PlayerManager.IsMissionComplete);
         Assert.True(MissionCompleted.IsMissionAchieved);
         Assert.Equal(2, PlayerPrefs.GetInt("LevelsCompleted"));
+        PlayerPrefs.SetInt("LevelsCompleted", 3);
+        Play(3);
+        Assert.False(PlayerManager.IsMissionComplete);
+        Assert.Equal(3, PlayerPrefs.GetInt("LevelsCompleted"));
     }
 
     [Fact]

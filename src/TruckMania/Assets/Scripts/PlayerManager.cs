@@ -24,6 +24,7 @@ public class PlayerManager : MonoBehaviour
         CountEnds = 0;
         Player = this.gameObject;
         IsMissionComplete = false;
+        MissionCompleted.IsMissionAchieved = false;
         IsMissionCompCheck = true;
 
         for (int k = 2; k < 21; k += 2)
