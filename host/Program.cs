@@ -33,6 +33,7 @@ public static class Program
         Script = scene == 1 ? Menu() : Gameplay();
         var built = GameObject.Live.ToList();
         built.ForEach(o => o.SendMessage("OnEnable"));
+        // Checked at each object's turn, as in Unity: a Start that switches others off keeps theirs from running.
         foreach (var started in built.Where(o => o.activeInHierarchy))
         {
             started.SendMessage("Start");
