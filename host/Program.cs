@@ -157,8 +157,8 @@ public static class Program
         string state = "scene " + Scene;
         if (Script is MainMenuManager menu)
         {
-            state += " | panels " + string.Join(",", Enumerable.Range(0, 6).Where(i => menu.MenuPanel[i].activeSelf))
-                + " | levels unlocked " + Enumerable.Range(0, 20).Count(i => menu.LevelSelectionpanel.transform.GetChild(i).GetComponent<Button>().interactable)
+            state += " | panels " + string.Join(",", Enumerable.Range(0, menu.MenuPanel.Length).Where(i => menu.MenuPanel[i].activeSelf))
+                + " | levels unlocked " + Enumerable.Range(0, menu.LevelSelectionpanel.transform.childCount).Count(i => menu.LevelSelectionpanel.transform.GetChild(i).GetComponent<Button>().interactable)
                 + " | sound " + (AudioListener.pause ? "off" : "on")
                 + " | in-app " + string.Join(",", Inapp.inapp.Where(b => b.activeSelf).Select(b => b.name));
         }

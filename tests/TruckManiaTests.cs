@@ -17,7 +17,7 @@ public abstract class HostTest
     protected static MainMenuManager Menu => (MainMenuManager)Program.Script;
     protected static PlayerManager Player => (PlayerManager)Program.Script;
 
-    protected static string OpenPanels() => string.Join(",", Enumerable.Range(0, 6).Where(i => Menu.MenuPanel[i].activeSelf));
+    protected static string OpenPanels() => string.Join(",", Enumerable.Range(0, Menu.MenuPanel.Length).Where(i => Menu.MenuPanel[i].activeSelf));
 
     protected static void Play(int level)
     {
@@ -122,13 +122,13 @@ public class JobTests : HostTest
     public void LevelSetupActivatesEndPointOrTrailerAndPlacesPlayer()
     {
         Play(4);
-        Assert.Equal(new[] { 1 }, Enumerable.Range(0, 10).Where(i => Player.EndPoint[i].activeSelf));
+        Assert.Equal(new[] { 1 }, Enumerable.Range(0, Player.EndPoint.Length).Where(i => Player.EndPoint[i].activeSelf));
         Assert.True(Player.EndPoint[1].GetComponent<BoxCollider>().enabled);
         Assert.False(Player.EndPoint[0].GetComponent<BoxCollider>().enabled);
         Assert.DoesNotContain(Player.DummyTrailer, t => t.activeSelf);
         Assert.Equal(Player.SpawnPoints[1].position, Player.MapTarget.position);
         Play(3);
-        Assert.Equal(new[] { 1 }, Enumerable.Range(0, 10).Where(i => Player.DummyTrailer[i].activeSelf));
+        Assert.Equal(new[] { 1 }, Enumerable.Range(0, Player.DummyTrailer.Length).Where(i => Player.DummyTrailer[i].activeSelf));
         Assert.DoesNotContain(Player.EndPoint, e => e.activeSelf);
         Assert.Equal(Player.SpawnPoints[0].position, Player.transform.position);
         Assert.Equal(Player.DummyTrailer[1].transform.position, Player.MapTarget.position);
