@@ -27,7 +27,7 @@ public abstract class HostTest
     }
 }
 
-public class JobTests : HostTest
+public class GameTests : HostTest
 {
     [Fact]
     public void MenuStartRestoresSoundUnlocksFirstLevelAndShowsMain()
