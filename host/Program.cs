@@ -152,12 +152,14 @@ public static class Program
         return true;
     }
 
+    public static string OpenPanels(MainMenuManager menu) => string.Join(",", Enumerable.Range(0, menu.MenuPanel.Length).Where(i => menu.MenuPanel[i].activeSelf));
+
     public static string State()
     {
         string state = "scene " + Scene;
         if (Script is MainMenuManager menu)
         {
-            state += " | panels " + string.Join(",", Enumerable.Range(0, menu.MenuPanel.Length).Where(i => menu.MenuPanel[i].activeSelf))
+            state += " | panels " + OpenPanels(menu)
                 + " | levels unlocked " + Enumerable.Range(0, menu.LevelSelectionpanel.transform.childCount).Count(i => menu.LevelSelectionpanel.transform.GetChild(i).GetComponent<Button>().interactable)
                 + " | sound " + (AudioListener.pause ? "off" : "on")
                 + " | in-app " + string.Join(",", Inapp.inapp.Where(b => b.activeSelf).Select(b => b.name));

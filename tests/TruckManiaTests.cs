@@ -17,7 +17,7 @@ public abstract class HostTest
     protected static MainMenuManager Menu => (MainMenuManager)Program.Script;
     protected static PlayerManager Player => (PlayerManager)Program.Script;
 
-    protected static string OpenPanels() => string.Join(",", Enumerable.Range(0, Menu.MenuPanel.Length).Where(i => Menu.MenuPanel[i].activeSelf));
+    protected static string OpenPanels() => Program.OpenPanels(Menu);
 
     protected static void Play(int level)
     {
